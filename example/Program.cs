@@ -63,7 +63,8 @@ public static class Program {
 			}
 			if (Host.objects.Count == 0) {
 				if (Application.loadedLevel != LevelScene.Index) {
-					Console.WriteLine (action + ": scene loaded: " + (Application.loadedLevelName ?? Application.loadedLevel.ToString ()) + ", which is not part of this code; the run ends");
+					Show (action, p);
+					Console.WriteLine ("scene loaded: " + (Application.loadedLevelName ?? Application.loadedLevel.ToString ()) + ", which is not part of this code; the run ends");
 					return 0;
 				}
 				p = LevelScene.Load (level);
