@@ -71,7 +71,7 @@ namespace UnityEngine {
 		internal bool started;
 
 		public void StartCoroutine (IEnumerator routine) {
-			Host.Resume (new Host.Routine { owner = this, body = routine });
+			Host.Resume (new Host.Routine { body = routine });
 		}
 	}
 
@@ -89,7 +89,6 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public override string ToString () { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Quaternion {
@@ -168,7 +167,6 @@ namespace UnityEngine {
 	/// <summary>The engine's part: the loaded scene's objects and coroutines, and its frames.</summary>
 	public static class Host {
 		internal class Routine {
-			public MonoBehaviour owner;
 			public IEnumerator body;
 			public float wait;
 		}
