@@ -50,7 +50,8 @@ public static class Program {
 				Host.keys.Add (KeyCode.Escape);
 				Host.Frame (LevelScene.FrameLength);
 				Host.keys.Remove (KeyCode.Escape);
-				played += LevelScene.FrameLength;
+				Host.Frame (LevelScene.FrameLength);
+				played += 2 * LevelScene.FrameLength;
 			} else if (button != null) {
 				try {
 					button.Invoke (target, null);

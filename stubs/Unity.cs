@@ -155,7 +155,7 @@ namespace UnityEngine {
 	public enum KeyCode { Escape }
 
 	public static class Input {
-		public static bool GetKey (KeyCode key) { return Host.keys.Contains (key); }
+		public static bool GetKeyDown (KeyCode key) { return Host.keys.Contains (key) && !Host.held.Contains (key); }
 	}
 
 	public static class PlayerPrefs {
@@ -173,12 +173,14 @@ namespace UnityEngine {
 
 		public static List<GameObject> objects = new List<GameObject> ();
 		public static HashSet<KeyCode> keys = new HashSet<KeyCode> ();
+		internal static HashSet<KeyCode> held = new HashSet<KeyCode> ();
 		static List<Routine> routines = new List<Routine> ();
 
 		/// <summary>Ends the scene's objects and coroutines, as a scene load does.</summary>
 		public static void Clear () {
 			objects.Clear ();
 			routines.Clear ();
+			held.Clear ();
 		}
 
 		/// <summary>One frame of the given length: Start on new behaviours, Update, then the
@@ -201,6 +203,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach (MonoBehaviour m in live) Call (m, "Update");
+			held = new HashSet<KeyCode> (keys);
 			foreach (Routine r in waiting) {
 				r.wait -= Time.deltaTime;
 				if (r.wait <= 1e-4f) {

@@ -172,6 +172,8 @@ public class LevelTests {
 		LevelScene.Run (2f);
 		Assert.True (p.failed.activeSelf);
 		Assert.Equal (0f, Time.timeScale);
+		LevelScene.Run (1f);
+		Assert.Single (Sounds (p.gameObject), "failsnd".Equals);
 		p.skip ();
 		Assert.False (p.failed.activeSelf);
 		Assert.Equal (0f, Time.timeScale);
